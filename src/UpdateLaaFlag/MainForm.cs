@@ -220,6 +220,17 @@ namespace UpdateLaaFlag
         }
 
         /// <summary>
+        /// Raises the HelpRequested event for F1, which Mono does not turn into a help request as Windows does.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData != Keys.F1)
+                return base.ProcessCmdKey(ref msg, keyData);
+            OnHelpRequested(new HelpEventArgs(MousePosition));
+            return true;
+        }
+
+        /// <summary>
         /// Displays the help topic.
         /// </summary>
         private void DisplayHelp()
