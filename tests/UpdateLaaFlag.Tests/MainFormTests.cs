@@ -156,8 +156,7 @@ namespace UpdateLaaFlag.Tests
 
             string shown = CloseShownForm(() => Add(listed, text));
 
-            Assert.Equal(new[] { listed }, new[] { List.Items[0].Text });
-            Assert.Equal(1, List.Items.Count);
+            Assert.Equal(listed, Assert.Single(List.Items.Cast<ListViewItem>()).Text);
             Assert.StartsWith("Error: These files could not be read", shown);
             Assert.EndsWith(text + "\r\n", shown);
         }
@@ -212,13 +211,13 @@ namespace UpdateLaaFlag.Tests
             ReleaseKey(List, Keys.Control | Keys.A);
             Assert.Equal(2, List.SelectedItems.Count);
             ReleaseKey(List, Keys.Delete);
-            Assert.Equal(0, List.Items.Count);
+            Assert.Empty(List.Items);
             Assert.False(Control<Button>("mOkButton").Enabled);
             Assert.False(Control<Button>("mRemoveAllButton").Enabled);
 
             Add(WritePeFile("d.exe", 0x0102));
             Control<Button>("mRemoveAllButton").PerformClick();
-            Assert.Equal(0, List.Items.Count);
+            Assert.Empty(List.Items);
             Assert.False(Control<Button>("mOkButton").Enabled);
             Assert.False(Control<Button>("mRemoveAllButton").Enabled);
         }
