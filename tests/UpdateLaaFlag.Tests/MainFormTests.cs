@@ -179,20 +179,21 @@ namespace UpdateLaaFlag.Tests
         }
 
         [Fact]
-        public void UpdateLeavesFilesAlreadyInTheChosenStateAndNamesMissingFiles()
+        public void UpdateLeavesFilesAlreadyInTheChosenStateAndNamesFilesItCannotUpdate()
         {
             string enabled = WritePeFile("enabled.exe", 0x0122), disabled = WritePeFile("disabled.exe", 0x0102);
-            string deleted = WritePeFile("deleted.exe", 0x0102);
-            Add(enabled, disabled, deleted);
+            string deleted = WritePeFile("deleted.exe", 0x0102), overwritten = WritePeFile("overwritten.exe", 0x0102);
+            Add(enabled, disabled, deleted, overwritten);
             WritePeFile("enabled.exe", 0x0102);
             File.Delete(deleted);
+            File.WriteAllText(overwritten, "no PE image any more");
 
             string shown = CloseShownForm(() => Control<Button>("mOkButton").PerformClick());
 
-            Assert.Equal("Error: The Large Address Aware flag could not be updated in these files:\n" + deleted + "\r\n", shown);
+            Assert.Equal("Error: The Large Address Aware flag could not be updated in these files:\n" + deleted + "\r\n" + overwritten + "\r\n", shown);
             Assert.Equal(0x0102, Characteristics(enabled));
             Assert.Equal(0x0122, Characteristics(disabled));
-            Assert.Equal(new[] { "Enabled", "Enabled", "Disabled" }, Statuses());
+            Assert.Equal(new[] { "Enabled", "Enabled", "Disabled", "Disabled" }, Statuses());
         }
 
         [Fact]
