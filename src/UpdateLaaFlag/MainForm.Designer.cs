@@ -161,7 +161,7 @@ namespace UpdateLaaFlag
             //
             // MainForm
             //
-            this.AcceptButton = this.mCancelButton;
+            this.AcceptButton = this.mOkButton;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.mCancelButton;

@@ -167,7 +167,9 @@ namespace UpdateLaaFlag.Tests
             string enabled = WritePeFile("enabled.exe", 0x0122), disabled = WritePeFile("disabled.exe", 0x0102);
             Add(enabled, disabled);
 
-            Assert.Null(CloseShownForm(() => Control<Button>("mOkButton").PerformClick()));
+            // Enter in the list presses OK.
+            Assert.Null(CloseShownForm(() => PressKey(List, Keys.Enter)));
+            Assert.False(mForm.IsDisposed);
             Assert.Equal(0x0122, Characteristics(disabled));
             Assert.Equal(new[] { "Enabled", "Enabled" }, Statuses());
 
