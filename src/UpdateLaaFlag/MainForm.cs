@@ -79,7 +79,7 @@ namespace UpdateLaaFlag
         private void mOkButton_Click(object sender, EventArgs e)
         {
             var failedPaths = new List<string>();
-            bool add = mOperationComboBox.SelectedIndex == 0 ? true : false;
+            bool add = mOperationComboBox.SelectedIndex == 0;
             using (new AutoWaitCursor())
             {
                 foreach (ListViewItem item in mFilePathListView.Items)
